@@ -2627,7 +2627,7 @@ namespace IceCrush
 
             // additive particles
 
-            spriteBatch.Begin(SpriteBlendMode.Additive);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
 
             for (int i = 0; i < maxBlocks; i++)
             {
@@ -2677,7 +2677,7 @@ namespace IceCrush
                 recBG.Width = (int)(scalefactor * BGGameScreenZoomTexture.Width);
                 recBG.Height = (int)(scalefactor * BGGameScreenZoomTexture.Height);
 
-                spriteBatch.Begin(SpriteBlendMode.Additive);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
                 // The zoom flash alpha is 255*(t*2), so t = 0.5 gives 255 and fades to 0.
                 defaultSceneColor.A = (byte)(255 * (backgoundZoomTime * 2));
                 spriteBatch.Draw(BGGameScreenZoomTexture, recBG, defaultSceneColor);
