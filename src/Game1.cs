@@ -317,11 +317,13 @@ namespace IceCrush
                     pause = false;
 
                     // Only a return to the menu asks for a highscore entry; menuUpdate picks up
-                    // saveHighscore and clears it through savescore.
+                    // saveHighscore and clears it through savescore. The last name is cleared so
+                    // the entry waits for this prompt's own answer.
                     if (newGameMode == EGMODE.GMODE_MENU)
                     {
                         saveHighscore = true;
                         savescore = false;
+                        playerName = null;
                     }
 
 
@@ -2029,7 +2031,9 @@ namespace IceCrush
                             // Also sets filename, which saving depends on.
                             container = storagedevice.OpenContainer("IceCrushHighscore");
                             filename = Path.Combine(container.Path, "highscore.sav");
-                            FileStream readFile = File.OpenRead(filename);
+                            // The using closes the file also when a short file throws, so saving can
+                            // replace it later.
+                            using FileStream readFile = File.OpenRead(filename);
                             BinaryReader binReader = new BinaryReader(readFile);
                             // Reads exactly 10 records; a file with fewer ends in an exception
                             // caught below.

@@ -32,7 +32,13 @@ namespace Microsoft.Xna.Framework.GamerServices
             Game.Window.TextInput += Guide.OnTextInput;
             Game.Window.KeyDown += Guide.OnKeyDown;
             Game.Window.KeyUp += Guide.OnKeyUp;
-            StorageDevice.gameName = Game.GetType().Assembly.GetName().Name;
+            // The game's own class is the one that derives from Game.
+            Type gameType = Game.GetType();
+            while (gameType.BaseType != typeof(Game))
+            {
+                gameType = gameType.BaseType;
+            }
+            StorageDevice.gameName = gameType.Assembly.GetName().Name;
             VirtualGamePad.Attach(Game.Window);
             base.Initialize();
         }
