@@ -23,5 +23,68 @@ namespace Game.Tests
                 Assert.Equal(Game1.EGMODE.GMODE_MENU, game.Mode);
             }
         }
+
+        private static int MenuEntries(TestGame game)
+        {
+            return (int)TestGame.Field(game.Menu, "count");
+        }
+
+        [Fact]
+        public void BuyInTrialShowsTheErrorBoxAndOnlyATestSwitchingTrialOffDropsTheEntry()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.GoToMenu();
+                Assert.Equal(4, MenuEntries(game));
+
+                // Choosing Buy, the last entry, shows the message box and the menu goes on.
+                for (int i = 0; i < 3; i++)
+                {
+                    game.Key(TestGame.SDLK_DOWN);
+                }
+                Assert.Equal((int)Game1.EMenuItems.EMENUITEM_BUY, (int)TestGame.Field(game.Menu, "selectedItem"));
+                game.KeyDown(TestGame.SDLK_RETURN);
+                game.Step();
+                Assert.True(Guide.IsVisible);
+                game.KeyUp(TestGame.SDLK_RETURN);
+                game.WaitForMenu();
+                Assert.Equal(4, MenuEntries(game));
+
+                // Y on the pad shows it too.
+                VirtualGamePad.Press(Buttons.Y);
+                game.Step();
+                Assert.True(Guide.IsVisible);
+                VirtualGamePad.Release(Buttons.Y);
+                game.WaitForMenu();
+                Assert.Equal(4, MenuEntries(game));
+                Assert.Equal(Game1.EGMODE.GMODE_MENU, game.Mode);
+
+                try
+                {
+                    Guide.SimulateTrialMode = false;
+                    game.Step();
+                    Assert.Equal(3, MenuEntries(game));
+                }
+                finally
+                {
+                    Guide.SimulateTrialMode = true;
+                }
+            }
+
+            // Bought before the start screen is left: the menu never shows Buy.
+            using (TestGame game = new TestGame())
+            {
+                try
+                {
+                    Guide.SimulateTrialMode = false;
+                    game.GoToMenu();
+                    Assert.Equal(3, MenuEntries(game));
+                }
+                finally
+                {
+                    Guide.SimulateTrialMode = true;
+                }
+            }
+        }
     }
 }
