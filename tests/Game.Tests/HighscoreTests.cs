@@ -74,7 +74,7 @@ namespace Game.Tests
                 // The table is written again when the game is left from the menu.
                 File.Delete(game.SaveFile);
                 game.Press(Buttons.Back);
-                Assert.True(game.Exiting);
+                Assert.True(game.ExitRequested);
                 game.Leave();
                 Assert.Contains(Environment.UserName, File.ReadAllText(game.SaveFile, Encoding.UTF8));
             }
@@ -101,7 +101,7 @@ namespace Game.Tests
                 Answer(game, "Ignored", TestGame.SDLK_ESCAPE);
                 Assert.Equal("", Name(game, 1));
                 Assert.Equal(400u, Points(game, 1));
-                Assert.False(game.Exiting);
+                Assert.False(game.ExitRequested);
 
                 // A score that only ties the lowest entry asks for no name.
                 PlayTo(game, 102);

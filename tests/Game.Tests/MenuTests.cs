@@ -42,7 +42,7 @@ namespace Game.Tests
                 game.Press(Buttons.A);
                 game.WaitForMenu();
                 game.Press(Buttons.Back);
-                Assert.True(game.Exiting);
+                Assert.True(game.ExitRequested);
             }
         }
 

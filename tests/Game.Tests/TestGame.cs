@@ -137,7 +137,7 @@ namespace Game.Tests
             UnloadContent();
         }
 
-        public bool Exiting
+        public bool ExitRequested
         {
             get { return (bool)typeof(Microsoft.Xna.Framework.Game).GetField("_shouldExit", all).GetValue(this); }
         }
