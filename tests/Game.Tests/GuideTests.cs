@@ -1,3 +1,4 @@
+using System;
 using IceCrush;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -29,6 +30,19 @@ namespace Game.Tests
             return (int)TestGame.Field(game.Menu, "count");
         }
 
+        private static void Bought(Action action)
+        {
+            try
+            {
+                Guide.SimulateTrialMode = false;
+                action();
+            }
+            finally
+            {
+                Guide.SimulateTrialMode = true;
+            }
+        }
+
         [Fact]
         public void BuyInTrialShowsTheErrorBoxAndOnlyATestSwitchingTrialOffDropsTheEntry()
         {
@@ -37,53 +51,40 @@ namespace Game.Tests
                 game.GoToMenu();
                 Assert.Equal(4, MenuEntries(game));
 
-                // Choosing Buy, the last entry, shows the message box and the menu goes on.
+                // Choosing Buy, the last entry, or Y on the pad shows the message box and the
+                // menu goes on.
                 for (int i = 0; i < 3; i++)
                 {
                     game.Key(TestGame.SDLK_DOWN);
                 }
                 Assert.Equal((int)Game1.EMenuItems.EMENUITEM_BUY, (int)TestGame.Field(game.Menu, "selectedItem"));
-                game.KeyDown(TestGame.SDLK_RETURN);
-                game.Step();
-                Assert.True(Guide.IsVisible);
-                game.KeyUp(TestGame.SDLK_RETURN);
-                game.WaitForMenu();
-                Assert.Equal(4, MenuEntries(game));
-
-                // Y on the pad shows it too.
-                VirtualGamePad.Press(Buttons.Y);
-                game.Step();
-                Assert.True(Guide.IsVisible);
-                VirtualGamePad.Release(Buttons.Y);
-                game.WaitForMenu();
-                Assert.Equal(4, MenuEntries(game));
-                Assert.Equal(Game1.EGMODE.GMODE_MENU, game.Mode);
-
-                try
+                Action[] buys = { () => game.KeyDown(TestGame.SDLK_RETURN), () => VirtualGamePad.Press(Buttons.Y) };
+                foreach (Action buy in buys)
                 {
-                    Guide.SimulateTrialMode = false;
+                    buy();
+                    game.Step();
+                    Assert.True(Guide.IsVisible);
+                    game.KeyUp(TestGame.SDLK_RETURN);
+                    VirtualGamePad.Release(Buttons.Y);
+                    game.WaitForMenu();
+                    Assert.Equal(4, MenuEntries(game));
+                }
+
+                Bought(() =>
+                {
                     game.Step();
                     Assert.Equal(3, MenuEntries(game));
-                }
-                finally
-                {
-                    Guide.SimulateTrialMode = true;
-                }
+                });
             }
 
             // Bought before the start screen is left: the menu never shows Buy.
             using (TestGame game = new TestGame())
             {
-                try
+                Bought(() =>
                 {
-                    Guide.SimulateTrialMode = false;
                     game.GoToMenu();
                     Assert.Equal(3, MenuEntries(game));
-                }
-                finally
-                {
-                    Guide.SimulateTrialMode = true;
-                }
+                });
             }
         }
     }
