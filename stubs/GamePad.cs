@@ -14,6 +14,11 @@ namespace Microsoft.Xna.Framework.Input
         private static readonly Keys[] keys = { Keys.A, Keys.B, Keys.X, Keys.Y, Keys.Enter, Keys.Escape, Keys.Space, Keys.LeftShift, Keys.W, Keys.S };
         private static readonly Buttons[] keyButtons = { Buttons.A, Buttons.B, Buttons.X, Buttons.Y, Buttons.Start, Buttons.Back, Buttons.RightTrigger, Buttons.LeftTrigger, Buttons.LeftThumbstickUp, Buttons.LeftThumbstickDown };
 
+        // The stick directions and triggers as SDL axes (LeftY down is positive), fully pressed.
+        private static readonly Buttons[] axisButtons = { Buttons.LeftThumbstickUp, Buttons.LeftThumbstickDown, Buttons.LeftTrigger, Buttons.RightTrigger };
+        private static readonly int[] axes = { 1, 1, 4, 5 };
+        private static readonly short[] axisValues = { short.MinValue, short.MaxValue, short.MaxValue, short.MaxValue };
+
         private static IntPtr joystick;
 
         /// <summary>
@@ -48,23 +53,14 @@ namespace Microsoft.Xna.Framework.Input
 
         private static void Set(Buttons button, bool down)
         {
-            switch (button)
+            int a = Array.IndexOf(axisButtons, button);
+            if (a >= 0)
             {
-                case Buttons.LeftThumbstickUp:
-                    Sdl.SDL_JoystickSetVirtualAxis(joystick, 1, down ? short.MinValue : (short)0);
-                    break;
-                case Buttons.LeftThumbstickDown:
-                    Sdl.SDL_JoystickSetVirtualAxis(joystick, 1, down ? short.MaxValue : (short)0);
-                    break;
-                case Buttons.LeftTrigger:
-                    Sdl.SDL_JoystickSetVirtualAxis(joystick, 4, down ? short.MaxValue : (short)0);
-                    break;
-                case Buttons.RightTrigger:
-                    Sdl.SDL_JoystickSetVirtualAxis(joystick, 5, down ? short.MaxValue : (short)0);
-                    break;
-                default:
-                    Sdl.SDL_JoystickSetVirtualButton(joystick, Array.IndexOf(sdlButtons, button), down ? (byte)1 : (byte)0);
-                    break;
+                Sdl.SDL_JoystickSetVirtualAxis(joystick, axes[a], down ? axisValues[a] : (short)0);
+            }
+            else
+            {
+                Sdl.SDL_JoystickSetVirtualButton(joystick, Array.IndexOf(sdlButtons, button), down ? (byte)1 : (byte)0);
             }
         }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the Xbox Guide and gamer services (Microsoft.Xna.Framework.GamerServices), which
-// MonoGame does not have. It signs in one offline local profile, shows its prompts and message
-// boxes on the console and in the game window, and answers every purchase as unpaid: no Xbox LIVE,
-// marketplace or billing service is behind it. Only the members that the game calls are here.
+// MonoGame does not have. It signs in one offline local profile, prints its prompts and message
+// boxes to the console, takes the prompt's text from the game window, and answers every purchase
+// as unpaid: no Xbox LIVE, marketplace or billing service is behind it. Only the members that the
+// game calls are here.
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -102,11 +102,6 @@ namespace Game.Tests
             return owner.GetType().GetField(name, all).GetValue(owner);
         }
 
-        public static void SetField(object owner, string name, object value)
-        {
-            owner.GetType().GetField(name, all).SetValue(owner, value);
-        }
-
         /// <summary>
         /// Start on the pad, then A through both logo screens to the main menu, faded in.
         /// </summary>
