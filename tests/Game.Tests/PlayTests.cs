@@ -184,8 +184,11 @@ namespace Game.Tests
         {
             using (TestGame game = StartLevel())
             {
+                // A block high over an empty field falls for well over a second.
+                game.ClearBlocks();
+                Game1.CBlocks falling = game.Place(EBlockType.EBLOCKTYPE_RED, 3, 6);
                 game.Step(5);
-                Game1.CBlocks falling = game.Blocks.First(b => b.isThere && b.velocity.Y > 0f);
+                Assert.True(falling.velocity.Y > 0f);
                 game.Press(Buttons.Start);
                 Assert.True(game.Get<bool>("pause"));
                 float y = falling.realpos.Y;
