@@ -14,10 +14,13 @@ namespace Microsoft.Xna.Framework.Input
         private static readonly Keys[] keys = { Keys.A, Keys.B, Keys.X, Keys.Y, Keys.Enter, Keys.Escape, Keys.Space, Keys.LeftShift, Keys.W, Keys.S };
         private static readonly Buttons[] keyButtons = { Buttons.A, Buttons.B, Buttons.X, Buttons.Y, Buttons.Start, Buttons.Back, Buttons.RightTrigger, Buttons.LeftTrigger, Buttons.LeftThumbstickUp, Buttons.LeftThumbstickDown };
 
-        // The stick directions and triggers as SDL axes (LeftY down is positive), fully pressed.
+        // The stick directions and triggers as SDL axes (LeftY down is positive), fully pressed and
+        // at rest. SDL maps a trigger's whole range to 0..32767, so a released trigger rests at the
+        // bottom of it.
         private static readonly Buttons[] axisButtons = { Buttons.LeftThumbstickUp, Buttons.LeftThumbstickDown, Buttons.LeftTrigger, Buttons.RightTrigger };
         private static readonly int[] axes = { 1, 1, 4, 5 };
         private static readonly short[] axisValues = { short.MinValue, short.MaxValue, short.MaxValue, short.MaxValue };
+        private static readonly short[] restValues = { 0, 0, short.MinValue, short.MinValue };
 
         private static IntPtr joystick;
 
@@ -56,7 +59,7 @@ namespace Microsoft.Xna.Framework.Input
             int a = Array.IndexOf(axisButtons, button);
             if (a >= 0)
             {
-                Sdl.SDL_JoystickSetVirtualAxis(joystick, axes[a], down ? axisValues[a] : (short)0);
+                Sdl.SDL_JoystickSetVirtualAxis(joystick, axes[a], down ? axisValues[a] : restValues[a]);
             }
             else
             {

@@ -107,16 +107,18 @@ namespace Game.Tests
                 game.StepUntil(() => red.isThere == false, 100);
                 Assert.Equal(2, game.Get<int>("bonusShot"));
 
-                // A trigger drops a bomb; it blows up after 5 s and clears the blocks around it.
+                // A trigger drops a bomb for each 400 of the bar; it blows up after 5 s and clears
+                // the blocks around it.
                 game.ClearBlocks();
                 Game1.CBlocks[] row = new Game1.CBlocks[7];
                 for (int column = 0; column < 7; column++)
                 {
                     row[column] = game.Place(EBlockType.EBLOCKTYPE_YELLOW, column);
                 }
+                game.Set("barWidth", 820f);
                 game.Press(Buttons.RightTrigger);
                 Game1.CBlocks bomb = game.Blocks.Single(b => b.isThere && b.type == EBlockType.EBLOCKTYPE_BOMB);
-                Assert.Equal(0, game.Get<int>("bonusShot"));
+                Assert.Equal(2, game.Get<int>("bonusShot"));
                 game.Step(200);
                 Assert.True(bomb.isThere);
                 game.StepUntil(() => bomb.isThere == false, 60);
@@ -124,6 +126,9 @@ namespace Game.Tests
                 {
                     Assert.Equal(System.Math.Abs(column - bomb.column) >= 2, row[column].isThere);
                 }
+                game.Press(Buttons.RightTrigger);
+                Assert.Contains(game.Blocks, b => b.isThere && b.type == EBlockType.EBLOCKTYPE_BOMB);
+                Assert.Equal(0, game.Get<int>("bonusShot"));
 
                 // A paddle sets a bomb off at once.
                 game.ClearBlocks();
