@@ -547,6 +547,8 @@ namespace IceCrush
             }
 
             // Spritebatch initialization 
+            // Sprites blend by their source alpha (BlendState.NonPremultiplied), so a tint's alpha
+            // fades them over the scene below.
             spriteBatch = new SpriteBatch(GraphicsDevice);
 
             // A 50 Hz PAL display gets a 20 ms target frame time.
@@ -1076,7 +1078,8 @@ namespace IceCrush
         /// </summary>
         private Boolean findRandomBlockFallPosition(int Blockid)
         {
-            int randNumber = random.Next(1, blockRows);
+            // Cases 1 to blockRows stand for the columns; the upper bound of Next is exclusive.
+            int randNumber = random.Next(1, blockRows + 1);
 
             switch (randNumber)
             {
@@ -1734,12 +1737,12 @@ namespace IceCrush
                                 }
 
                                 // Five matches within a two-second window make a combo. A match
-                                // after a gap of more than 2 s restarts the count.
+                                // after a gap of more than 2 s restarts the count with itself.
                                 comboBlocks++;
 
                                 if (comboTime > 2.0f)
                                 {
-                                    comboBlocks = 0;
+                                    comboBlocks = 1;
                                     comboTime = 0.0f;
 
                                 }
@@ -1967,6 +1970,8 @@ namespace IceCrush
 
                 try
                 {
+                    // The container commits what is written to it when it is disposed.
+                    container = storagedevice.OpenContainer("IceCrushHighscore");
                     FileStream fileStream = File.Create(filename);
 
                     BinaryWriter binWriter = new BinaryWriter(fileStream);
@@ -1987,6 +1992,7 @@ namespace IceCrush
                     }
 
                     binWriter.Close();
+                    container.Dispose();
 
                 }
                 catch
@@ -2051,6 +2057,8 @@ namespace IceCrush
                         catch
                         {
                         }
+                        // Saving opens its own container.
+                        container?.Dispose();
                     }
 
                     HighscoreLoaded = true;
@@ -2432,20 +2440,25 @@ namespace IceCrush
             recBG.Width = (int)(scalefactor * BGTorleRioScreenTexture.Width);
             recBG.Height = (int)(scalefactor * BGTorleRioScreenTexture.Height);
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(BGTorleRioScreenTexture, recBG, defaultSceneColor);
             spriteBatch.End();
         }
 
         private void ixmeTixDraw(Color defaultSceneColor)
         {
-            GraphicsDevice.Clear(Color.White);
+            // Only as the current scene: as the fade-out overlay the clear would erase the scene
+            // under it.
+            if (GameMode == EGMODE.GMODE_IXMETIX)
+            {
+                GraphicsDevice.Clear(Color.White);
+            }
             recBG.X = tilesafeLeft.Width;
             recBG.Y = tilesafeTop.Height;
             recBG.Width = (int)(scalefactor * BGIxmeTixScreenTexture.Width);
             recBG.Height = (int)(scalefactor * BGIxmeTixScreenTexture.Height);
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(BGIxmeTixScreenTexture, recBG, defaultSceneColor);
             spriteBatch.End();
         }
@@ -2459,7 +2472,7 @@ namespace IceCrush
             recBG.Height = (int)(scalefactor * BGGameOverScreenTexture.Height);
 
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(BGGameOverScreenTexture, recBG, defaultSceneColor);
 
             // The score is centred on the background width.
@@ -2481,7 +2494,7 @@ namespace IceCrush
             recBG.Width = (int)(scalefactor * BGStartScreenTexture.Width);
             recBG.Height = (int)(scalefactor * BGStartScreenTexture.Height);
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(BGStartScreenTexture, recBG, defaultSceneColor);
             spriteBatch.End();
         }
@@ -2509,7 +2522,7 @@ namespace IceCrush
             recBG.Width = (int)(scalefactor * BGGameScreenTexture.Width);
             recBG.Height = (int)(scalefactor * BGGameScreenTexture.Height);
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(BGGameScreenTexture, recBG, defaultSceneColor);
 
             // draw particle emitter
@@ -2645,7 +2658,7 @@ namespace IceCrush
 
             spriteBatch.End();
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             if (blocksCount > 45)
             {
@@ -2714,7 +2727,7 @@ namespace IceCrush
             recBG.Width = (int)(scalefactor * BGScreenTexture.Width);
             recBG.Height = (int)(scalefactor * BGScreenTexture.Height);
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             Color tempc = defaultSceneColor;
             // The background is drawn at no more than half alpha.
@@ -2856,7 +2869,7 @@ namespace IceCrush
             recBG.Width = (int)(scalefactor * BGScreenTexture.Width);
             recBG.Height = (int)(scalefactor * BGScreenTexture.Height);
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             Color tempc = defaultSceneColor;
             if (tempc.A > 127)
@@ -2905,7 +2918,7 @@ namespace IceCrush
             recBG.Height = (int)(scalefactor * BGMenuScreenTexture.Height);
 
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(BGMenuScreenTexture, recBG, defaultSceneColor);
 
             menu.draw(defaultSceneColor);
@@ -3824,21 +3837,23 @@ namespace IceCrush
                         menuItem[i].selalpha -= time * 5f;
                     }
 
-                    if (bdisappear == true)
-                    {
-                        timer -= time;
-                    }
-                    else
-                    {
-                        timer += time;
-                    }
-
-                    // timer is clamped to count-1, so the last item still reaches alpha 1 (count-1
-                    // - (count-1)*0.1 ≥ 1 when count ≥ 2).
-                    timer = MathHelper.Clamp(timer, 0, count - 1);
                     menuItem[i].selalpha = MathHelper.Clamp(menuItem[i].selalpha, 0, 1);
                     menuItem[i].alpha = MathHelper.Clamp(menuItem[i].alpha, 0, 1);
                 }
+
+                // The timer moves once a frame, after all items have read it.
+                if (bdisappear == true)
+                {
+                    timer -= time;
+                }
+                else
+                {
+                    timer += time;
+                }
+
+                // timer is clamped to count-1, so the last item still reaches alpha 1 (count-1
+                // - (count-1)*0.1 ≥ 1 when count ≥ 3).
+                timer = MathHelper.Clamp(timer, 0, count - 1);
             }
 
             public void draw(Color defaultSceneColor)

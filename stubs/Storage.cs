@@ -37,7 +37,7 @@ namespace Microsoft.Xna.Framework.Storage
         }
     }
 
-    public class StorageContainer
+    public class StorageContainer : IDisposable
     {
         internal StorageContainer(string path)
         {
@@ -45,5 +45,11 @@ namespace Microsoft.Xna.Framework.Storage
         }
 
         public string Path { get; }
+
+        // The device commits a container's writes here. This folder takes each write at once, so
+        // there is nothing left to commit.
+        public void Dispose()
+        {
+        }
     }
 }

@@ -32,6 +32,17 @@ namespace Game.Tests
                 Assert.True(game.Blocks.Count(b => b.isThere) >= 21);
                 Assert.Contains(game.Blocks, b => b.isThere && b.realpos.Y == 942f);
 
+                // A new block may start over any of the seven columns.
+                bool[] started = new bool[7];
+                for (int i = 0; i < 150; i++)
+                {
+                    game.ClearBlocks();
+                    game.Set("emittSpeed", 0f);
+                    game.Step();
+                    started[game.Blocks.Single(b => b.isThere).column] = true;
+                }
+                Assert.All(started, Assert.True);
+
                 game.ClearBlocks();
                 game.Place(EBlockType.EBLOCKTYPE_GREEN, 0);
                 Game1.CBlocks red = game.Place(EBlockType.EBLOCKTYPE_RED, 6);
@@ -80,8 +91,9 @@ namespace Game.Tests
                 float bonus = game.Get<float>("bonusTime");
                 float played = game.Get<float>("gameTime");
 
-                // The first match after a pause restarts the count; five more follow.
-                for (int i = 0; i < 6; i++)
+                // The first match after a pause starts a new count.
+                game.Set("comboTime", 3f);
+                for (int i = 0; i < 5; i++)
                 {
                     game.Press(Buttons.B);
                     game.Step(8);
