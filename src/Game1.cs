@@ -241,7 +241,7 @@ namespace IceCrush
         private Rectangle shotSign;
         private Rectangle bombSign;
 
-        public float endTimer = 10f;
+        public float endTimer = endTime;
         private float endTimerScale = 1f;
         private const float endTime = 10f;
         private Vector2 endTimePos;
@@ -1584,7 +1584,7 @@ namespace IceCrush
             barWidth -= time * 50;
 
             // The drawn bar eases toward the real value at a rate of 10 per second.
-            drawBarWidth += (barWidth - drawBarWidth) * time * endTime;
+            drawBarWidth += (barWidth - drawBarWidth) * time * 10f;
 
             if (bonusTime < 0)
             {
@@ -2548,7 +2548,7 @@ namespace IceCrush
             recBG.Height = (int)(scalefactor * barTexture.Height);
 
             recBG.X = (int)(7f * scalefactor) + tilesafeLeft.Width;
-            recBG.Y = (int)(endTime * scalefactor) + tilesafeTop.Height;
+            recBG.Y = (int)(10f * scalefactor) + tilesafeTop.Height;
 
             Color drawcolor = Color.White;
 
@@ -3537,11 +3537,11 @@ namespace IceCrush
                 {
                     if (shake == 1)
                     {
-                        realpos.Y -= endTime * scalefactor;
+                        realpos.Y -= 10f * scalefactor;
                     }
                     if (shake == 2)
                     {
-                        realpos.Y += endTime * scalefactor;
+                        realpos.Y += 10f * scalefactor;
                     }
 
                     shake++;
@@ -4044,7 +4044,7 @@ namespace IceCrush
                 // After one second the popup ends and adds 10 bonus seconds.
                 if (runtime >= 1f)
                 {
-                    bonusTime += endTime;
+                    bonusTime += 10f;
                     isThere = false;
                 }
 
