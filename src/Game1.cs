@@ -402,8 +402,8 @@ namespace IceCrush
 
                     // The clamp keeps min between 100 and 1000 and max between min and 5000. At
                     // level 40 both end up at 100 ms.
-                    minEmittSpeed = (int)MathHelper.Clamp(minEmittSpeed, 100, 1000);
-                    maxEmittSpeed = (int)MathHelper.Clamp(maxEmittSpeed, minEmittSpeed, 5000);
+                    minEmittSpeed = MathHelper.Clamp(minEmittSpeed, 100, 1000);
+                    maxEmittSpeed = MathHelper.Clamp(maxEmittSpeed, minEmittSpeed, 5000);
 
                     // The level also ends when this counter reaches zero; each destroyed
                     // non-paddle block takes one off.
@@ -465,7 +465,7 @@ namespace IceCrush
             // below 720 lines, tile-safe margins.
             realVideoWidth = Window.ClientBounds.Width;
             realVideoHeight = Window.ClientBounds.Height;
-            realScalefactor = 1920f / (float) realVideoWidth;
+            realScalefactor = 1920f / realVideoWidth;
 
             // Below 720 lines the screen gets fixed borders in design units; otherwise the margins
             // are zero-sized.
@@ -697,7 +697,7 @@ namespace IceCrush
             gameOverScorePos *= scalefactor;
 
             //setup player
-            Texture2D[] texture = new Texture2D[(int)7];
+            Texture2D[] texture = new Texture2D[7];
 
             // Seven animation frames. Frame 0 is the idle pose and is also the texture that
             // CPlayer reads its size from at index 1.
@@ -2303,8 +2303,8 @@ namespace IceCrush
 
             // The fade alpha drops by half the frame's milliseconds: from 255 to 0 takes about 510
             // ms.
-            double interpolation = (float)gameTime.ElapsedGameTime.Milliseconds / 2f;
-            double alpha = (double)defaultSceneColorFadeOut.A;
+            double interpolation = gameTime.ElapsedGameTime.Milliseconds / 2f;
+            double alpha = defaultSceneColorFadeOut.A;
             alpha -= interpolation;
             if (alpha >= 255f)
             {
@@ -3520,7 +3520,7 @@ namespace IceCrush
                     {
                         // The colour changes every second through the four colours.
                         EBlockType temptype = (EBlockType)(((int)(bombtime + randomSpecialStart)) % 4);
-                        temptype = (EBlockType)((int)MathHelper.Clamp((int)temptype, 0, 3));
+                        temptype = (EBlockType)MathHelper.Clamp((int)temptype, 0, 3);
 
                         if (temptype != bombtype)
                         {
