@@ -1480,7 +1480,7 @@ namespace IceCrush
                 pause = true;
 
             }
-            float elen;
+            float previousEndTimer;
 
             if (pause == true)
             {
@@ -1559,11 +1559,11 @@ namespace IceCrush
                 {
                     if (levelDone == false)
                     {
-                        elen = endTimer;
+                        previousEndTimer = endTimer;
                         endTimer -= time;
                         // Compares whole seconds before and after the step so the sound plays once
                         // per second.
-                        if ((int)elen > (int)endTimer)
+                        if ((int)previousEndTimer > (int)endTimer)
                         {
                             countDownSnd.Play();
                             endTimerScale = 5f;
