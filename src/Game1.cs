@@ -2447,12 +2447,6 @@ namespace IceCrush
 
         private void ixmeTixDraw(Color defaultSceneColor)
         {
-            // Only as the current scene: as the fade-out overlay the clear would erase the scene
-            // under it.
-            if (GameMode == EGMODE.GMODE_IXMETIX)
-            {
-                GraphicsDevice.Clear(Color.White);
-            }
             recBG.X = tilesafeLeft.Width;
             recBG.Y = tilesafeTop.Height;
             recBG.Width = (int)(scalefactor * BGIxmeTixScreenTexture.Width);
