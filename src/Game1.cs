@@ -1992,13 +1992,14 @@ namespace IceCrush
                     }
 
                     binWriter.Close();
-                    container.Dispose();
 
                 }
                 catch
                 {
 
                 }
+                // Disposed also after a failed write, as loading does.
+                container?.Dispose();
             }
         }
 
