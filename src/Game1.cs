@@ -1684,26 +1684,26 @@ namespace IceCrush
                         // one blocks is a shooted one
                         if (coll.isShoot == true || Blocks[i].isShoot == true)
                         {
-                            // cBlockT is the shot paddle and cBlockS the block it hit.
-                            CBlocks cBlockT, cBlockS;
+                            // shotBlock is the shot paddle and hitBlock the block it hit.
+                            CBlocks shotBlock, hitBlock;
 
                             if (coll.isShoot == true)
                             {
-                                cBlockT = coll;
-                                cBlockS = Blocks[i];
+                                shotBlock = coll;
+                                hitBlock = Blocks[i];
                             }
                             else
                             {
-                                cBlockT = Blocks[i];
-                                cBlockS = coll;
+                                shotBlock = Blocks[i];
+                                hitBlock = coll;
                             }
 
                             // Same colour: both are destroyed, the bar gains 100, and crossing 400
                             // grants a bomb or crossing 900 grants a super shot.
                             if (Blocks[i].type == coll.type)
                             {
-                                cBlockT.destroy();
-                                cBlockS.destroy();
+                                shotBlock.destroy();
+                                hitBlock.destroy();
 
                                 hitSnd.Play();
 
@@ -1756,7 +1756,7 @@ namespace IceCrush
 
                                         // The combo popup is centred on the hit block. After a
                                         // second it adds 10 bonus seconds.
-                                        comboScore.init(new Vector2(cBlockS.realpos.X + blockTextures[(int)EBlockType.EBLOCKTYPE_BLUE].Width / 2, cBlockS.realpos.Y + blockTextures[(int)EBlockType.EBLOCKTYPE_BLUE].Height / 2), comboSignTexture);
+                                        comboScore.init(new Vector2(hitBlock.realpos.X + blockTextures[(int)EBlockType.EBLOCKTYPE_BLUE].Width / 2, hitBlock.realpos.Y + blockTextures[(int)EBlockType.EBLOCKTYPE_BLUE].Height / 2), comboSignTexture);
 
                                     }
                                 }
@@ -1767,11 +1767,11 @@ namespace IceCrush
                                 }
 
                             }
-                            else if (cBlockS.type == EBlockType.EBLOCKTYPE_BOMB)
+                            else if (hitBlock.type == EBlockType.EBLOCKTYPE_BOMB)
                             {
                                 // A paddle hitting a bomb starts its fuse; the paddle itself is
                                 // left in play.
-                                cBlockS.detonate();
+                                hitBlock.detonate();
 
                                 if (checkGameEnd())
                                 {
@@ -1779,14 +1779,14 @@ namespace IceCrush
                                 }
 
                             }
-                            else if (cBlockS.type == EBlockType.EBLOCKTYPE_SPECIAL)
+                            else if (hitBlock.type == EBlockType.EBLOCKTYPE_SPECIAL)
                             {
                                 // A paddle hitting a special clears every block of the special's
                                 // current colour. A super-shot paddle keeps flying.
-                                cBlockS.destroy();
-                                if (cBlockT.type != EBlockType.EBLOCKTYPE_SHOT)
+                                hitBlock.destroy();
+                                if (shotBlock.type != EBlockType.EBLOCKTYPE_SHOT)
                                 {
-                                    cBlockT.destroy();
+                                    shotBlock.destroy();
                                 }
 
                                 if (checkGameEnd())
@@ -1794,12 +1794,12 @@ namespace IceCrush
                                     levelDone = true;
                                 }
                             }
-                            else if (cBlockT.type == EBlockType.EBLOCKTYPE_SHOT)
+                            else if (shotBlock.type == EBlockType.EBLOCKTYPE_SHOT)
                             {
                                 // ice wall
-                                if ((cBlockS.realpos.Y + paddleSizeHeight / 2) > cBlockT.realpos.Y)
+                                if ((hitBlock.realpos.Y + paddleSizeHeight / 2) > shotBlock.realpos.Y)
                                 {
-                                    cBlockS.destroy();
+                                    hitBlock.destroy();
                                 }
 
                                 earthShake = 1;
@@ -1817,7 +1817,7 @@ namespace IceCrush
                                 comboBlocks = 0;
                                 comboTime = 0.0f;
 
-                                cBlockT.destroy();
+                                shotBlock.destroy();
                                 wrongSnd.Play();
                                 addBlock();
                             }
