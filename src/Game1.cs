@@ -1707,11 +1707,11 @@ namespace IceCrush
 
                                 hitSnd.Play();
 
-                                float sumWidth = barWidth;
+                                float previousBarWidth = barWidth;
 
                                 barWidth += 100f;
 
-                                if (sumWidth < 400f && barWidth >= 400f)
+                                if (previousBarWidth < 400f && barWidth >= 400f)
                                 {
                                     if (bonusShot != 2)
                                     {
@@ -1724,7 +1724,7 @@ namespace IceCrush
                                         pongSnd.Play();
                                     }
                                 }
-                                else if (sumWidth < 900f && barWidth >= 900f)
+                                else if (previousBarWidth < 900f && barWidth >= 900f)
                                 {
                                     if (bonusShot != 1)
                                     {
