@@ -1209,18 +1209,18 @@ namespace IceCrush
         private Boolean addBlock(EBlockType itype)
         {
             // check if there is still space to fall
-            Boolean block = true;
+            Boolean allColumnsFull = true;
 
             for (int i = 0; i < blockRows; i++)
             {
                 if (blockArray[i] < blockColumns)
                 {
-                    block = false;
+                    allColumnsFull = false;
                     break;
                 }
             }
 
-            if (block == true)
+            if (allColumnsFull == true)
             {
                 return false;
             }
@@ -1337,17 +1337,17 @@ namespace IceCrush
 
             // Headings fade in between 2 s and 3 s, values between 3 s and 4 s: (t-2)*255 clamped
             // to 0..255.
-            float time = (globalScreenTimer - 2f) * 255f;
-            time = MathHelper.Clamp(time, 0, 255);
-            defaultSceneColor.A = (byte)time;
+            float textAlpha = (globalScreenTimer - 2f) * 255f;
+            textAlpha = MathHelper.Clamp(textAlpha, 0, 255);
+            defaultSceneColor.A = (byte)textAlpha;
 
             spriteBatch.DrawString(standartFont, "Time", levelDoneHLTimePos, defaultSceneColor);
             spriteBatch.DrawString(standartFont, "Bonus", levelDoneHLBonusPos, defaultSceneColor);
             spriteBatch.DrawString(standartFont, "Score", levelDoneHLScorePos, defaultSceneColor);
 
-            time = (globalScreenTimer - 3f) * 255f;
-            time = MathHelper.Clamp(time, 0, 255);
-            defaultSceneColor.A = (byte)time;
+            textAlpha = (globalScreenTimer - 3f) * 255f;
+            textAlpha = MathHelper.Clamp(textAlpha, 0, 255);
+            defaultSceneColor.A = (byte)textAlpha;
 
             spriteBatch.DrawString(standartFont, ((int)bonusTime).ToString("0"), levelDoneTimePos, defaultSceneColor);
             spriteBatch.DrawString(standartFont, "x", levelDoneXScorePos, defaultSceneColor);
@@ -1357,7 +1357,7 @@ namespace IceCrush
             spriteBatch.DrawString(standartFont, "=", levelDoneEqualPos, defaultSceneColor);
             spriteBatch.DrawString(standartFont, score.ToString(), levelDoneScorePos, defaultSceneColor);
 
-            float alpha = time;
+            float alpha = textAlpha;
 
             if (bonusTime < 1)
             {
@@ -2504,9 +2504,9 @@ namespace IceCrush
             // level-complete screen.
             if (levelDone == true)
             {
-                float time = 1.0f - 1.0f * globalScreenTimer;
-                time = MathHelper.Clamp(time, 0.5f, 1f);
-                defaultSceneColor = new Color(time, time, time);
+                float brightness = 1.0f - 1.0f * globalScreenTimer;
+                brightness = MathHelper.Clamp(brightness, 0.5f, 1f);
+                defaultSceneColor = new Color(brightness, brightness, brightness);
             }
             else if (pause == true)
             {
@@ -3652,11 +3652,11 @@ namespace IceCrush
                     {
                         // On a colour switch a copy grows from scale 1 to 1.25 while fading from
                         // alpha 200.
-                        float offset = 1.25f - notifySwitched * 0.25f;
-                        float width = (pos.Width * offset - pos.Width) / 2.0f;
+                        float switchScale = 1.25f - notifySwitched * 0.25f;
+                        float width = (pos.Width * switchScale - pos.Width) / 2.0f;
                         Color signColor = defaultSceneColor;
                         signColor.A = (byte)(200 * notifySwitched);
-                        spriteBatch.Draw(blockTextures[(int)bombtype], new Vector2(pos.X - width, pos.Y - width), null, signColor, 0, Vector2.Zero, offset * scalefactor, SpriteEffects.None, 0);
+                        spriteBatch.Draw(blockTextures[(int)bombtype], new Vector2(pos.X - width, pos.Y - width), null, signColor, 0, Vector2.Zero, switchScale * scalefactor, SpriteEffects.None, 0);
                     }
 
                     spriteBatch.DrawString(standartFont, (specialtimer - bombtime).ToString("00"), new Vector2(pos.X + 35 * scalefactor, pos.Y + 55 * scalefactor), defaultSceneColor);
